@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace BrailleAndTextViewer.Models
+{
+  internal class FusionBrailleStatusMessage
+  {
+    public List<byte> DotPatterns { get; set; } = new List<byte>();
+    public string Text { get; set; } = string.Empty;
+  }
+}

@@ -1,0 +1,12 @@
+using System.Text.Json;
+using ManagedTelemetryClient;
+using FSLogDotNetCore;
+
+namespace BrailleAndTextViewer.Telemetry
+{
+	enum TelemetryComponent
+	{
+		Session,
+		General,
+	}
+}

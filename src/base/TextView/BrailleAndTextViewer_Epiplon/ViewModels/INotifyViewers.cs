@@ -1,0 +1,8 @@
+namespace BrailleAndTextViewer.ViewModels
+{
+	internal interface INotifyViewers
+	{
+		void InvalidateContent();
+		void InvalidateSize();
+	}
+}

@@ -1,0 +1,10 @@
+namespace BrailleAndTextViewer.WpfAppBar
+{
+	public enum DockEdge
+	{
+		Left,
+		Top,
+		Right,
+		Bottom
+	}
+}
