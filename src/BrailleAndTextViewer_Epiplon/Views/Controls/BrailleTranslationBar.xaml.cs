@@ -3,8 +3,6 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using BrailleAndTextViewer;
-using FSLogDotNetCore;
-using BrailleAndTextViewer.Resources;
 using BrailleAndTextViewer.ViewModels;
 
 namespace BrailleAndTextViewer.Views.Controls

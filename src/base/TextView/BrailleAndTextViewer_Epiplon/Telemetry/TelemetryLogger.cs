@@ -1,6 +1,5 @@
 using System.Text.Json;
 using ManagedTelemetryClient;
-using FSLogDotNetCore;
 
 namespace BrailleAndTextViewer.Telemetry
 {

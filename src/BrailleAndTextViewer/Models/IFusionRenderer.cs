@@ -1,0 +1,7 @@
+namespace BrailleAndTextViewer.Models
+{
+  internal interface IFusionRenderer
+  {
+    void Render(RenderSnapshot snapshot);
+  }
+}

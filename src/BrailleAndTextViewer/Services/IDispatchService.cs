@@ -1,0 +1,9 @@
+using System;
+
+namespace BrailleAndTextViewer.Services
+{
+  internal interface IDispatchService
+  {
+    void BeginInvoke(Action action);
+  }
+}

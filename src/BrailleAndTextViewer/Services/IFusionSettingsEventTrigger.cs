@@ -1,0 +1,7 @@
+namespace BrailleAndTextViewer.Services
+{
+  internal interface IFusionSettingsEventTrigger
+  {
+    void TriggerMonitorChanged(int monitorId);
+  }
+}
