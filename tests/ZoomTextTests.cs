@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using FusionInterface;
 using BrailleAndTextViewer.Models;
 using BrailleAndTextViewer.Services;
 using BrailleAndTextViewer.Shared;
@@ -30,6 +33,74 @@ namespace BrailleAndTextViewer.Tests
       {
         action();
       }
+    }
+
+    private string[] ZoomTextLines()
+    {
+      return m_zoomText.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+    }
+
+    private bool ZoomTextReceived(string line, int count = 1)
+    {
+      return SpinWait.SpinUntil(() => ZoomTextLines().Count(received => received == line) >= count, 10000);
+    }
+
+    private static void Render(IFusionRenderer renderer, WindowPosition windowPosition, int height)
+    {
+      renderer.Render(new RenderSnapshot { WindowPosition = windowPosition, Height = height, BitmapData = new byte[3] });
+    }
+
+    [Fact]
+    public void RendersSnapshotsIntoZoomText()
+    {
+      var renderer = new FusionRenderer(new InlineDispatchService());
+      renderer.Start();
+      Render(renderer, WindowPosition.Top, 120);
+      Assert.True(ZoomTextReceived("ZoomText: image 3 bytes"));
+      Render(renderer, WindowPosition.Bottom, 200);
+      Assert.True(ZoomTextReceived("ZoomText: image 3 bytes", 2));
+      renderer.Stop();
+
+      Assert.Equal(new[]
+      {
+        "ZoomText: status BTViewerFusionStatus_Ready",
+        "ZoomText: callback set",
+        "ZoomText: enabled BTViewerWindowPosition_Top 120",
+        "ZoomText: image 3 bytes",
+        "ZoomText: position BTViewerWindowPosition_Bottom",
+        "ZoomText: height 200",
+        "ZoomText: image 3 bytes",
+        "ZoomText: disabled",
+        "ZoomText: callback cleared",
+        "",
+      }, ZoomTextLines());
+    }
+
+    [Fact]
+    public void UnknownFirstPositionRequestsShutdown()
+    {
+      var renderer = new FusionRenderer(new InlineDispatchService());
+      var shutdownRequested = new ManualResetEventSlim();
+      renderer.ShutdownRequested += shutdownRequested.Set;
+      renderer.Start();
+      Render(renderer, WindowPosition.Unknown, 120);
+      Assert.True(shutdownRequested.Wait(10000));
+      renderer.Stop();
+    }
+
+    [Fact]
+    public void MonitorChangeReachesSettingsEvents()
+    {
+      var settingsEvents = new FusionSettingsEvents();
+      var movedTo = 0;
+      settingsEvents.MonitorChanged += monitorId => movedTo = monitorId;
+      ServiceLocator.Register<IFusionSettingsEventTrigger>(settingsEvents);
+      var renderer = new FusionRenderer(new InlineDispatchService());
+      renderer.Start();
+      Assert.True(ZoomTextReceived("ZoomText: callback set"));
+      FusionApplication2Class.MoveViewerToMonitor(2);
+      renderer.Stop();
+      Assert.Equal(2, movedTo);
     }
 
     [Fact]
