@@ -37,7 +37,11 @@ namespace BrailleAndTextViewer.Tests
 
     private string[] ZoomTextLines()
     {
-      return m_zoomText.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+      // Console.SetOut wraps the writer in one that writes under a lock on itself.
+      lock (Console.Out)
+      {
+        return m_zoomText.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+      }
     }
 
     private bool ZoomTextReceived(string line, int count = 1)
