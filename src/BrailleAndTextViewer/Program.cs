@@ -20,18 +20,25 @@ namespace BrailleAndTextViewer
       settingsEvents.MonitorChanged += monitorId => Console.WriteLine($"Viewer moved to monitor {monitorId}");
       ServiceLocator.Register<IFusionSettingsEventTrigger>(settingsEvents);
 
-      var renderer = new FusionRenderer(new DispatchService(dispatcher));
+      var dispatchService = new DispatchService(dispatcher);
+      var renderer = new FusionRenderer(dispatchService);
       renderer.ShutdownRequested += dispatcher.InvokeShutdown;
       renderer.Start();
 
-      new Thread(() => ReadSnapshots(renderer, dispatcher)) { IsBackground = true }.Start();
+      // Mono's dispatcher only shuts down when asked on its own thread.
+      new Thread(() =>
+      {
+        ReadSnapshots(renderer);
+        dispatchService.BeginInvoke(dispatcher.InvokeShutdown);
+      })
+      { IsBackground = true }.Start();
 
       Dispatcher.Run();
       renderer.Stop();
     }
 
     // One snapshot a line: <position> <height> <bitmap file>
-    private static void ReadSnapshots(IFusionRenderer renderer, Dispatcher dispatcher)
+    private static void ReadSnapshots(IFusionRenderer renderer)
     {
       string line;
       while ((line = Console.ReadLine()) != null)
@@ -52,9 +59,6 @@ namespace BrailleAndTextViewer
           Logging.FSLogError(Logger.FusionRendering, $"Skipping line, can't read bitmap file: {e.Message}");
         }
       }
-
-      // Mono's dispatcher only shuts down when asked on its own thread.
-      dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(dispatcher.InvokeShutdown));
     }
   }
 }
